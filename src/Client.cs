@@ -769,7 +769,7 @@ namespace NetSDKCS
             switch (dwPTZCommand)
             {
                 case PTZControlType.EXTPTZ_FASTGOTO:
-                    CLIENT_DHPTZControl(pClientInfo.ID, nChannelID, (int)dwPTZCommand, param1, param2, param3, dwStop);
+                    Result = CLIENT_DHPTZControl(pClientInfo.ID, nChannelID, (int)dwPTZCommand, param1, param2, param3, dwStop);
                     break;
             }
             return Result;
@@ -798,7 +798,7 @@ namespace NetSDKCS
 
                 case PTZControlType.EXTPTZ_AUXIOPEN:
                 case PTZControlType.EXTPTZ_AUXICLOSE:
-                    CLIENT_DHPTZControl(pClientInfo.ID, nChannelID, (int)dwPTZCommand, param1, param2, ' ', dwStop);
+                    Result = CLIENT_DHPTZControl(pClientInfo.ID, nChannelID, (int)dwPTZCommand, param1, param2, ' ', dwStop);
                     break;
             }
             return Result;

@@ -124,6 +124,18 @@ public class ClientTests
     }
 
     [Fact]
+    public void PTZControlReportsWhatTheRecorderDid()
+    {
+        Client client = LoggedIn();
+        Assert.True(client.PTZControl(0, PTZControlType.EXTPTZ_FASTGOTO, (char)1, (char)2, (char)3, false));
+        Assert.True(client.PTZControl(0, PTZControlType.EXTPTZ_LEFTTOP, (char)4, (char)4, false));
+        Assert.False(client.PTZControl(4, PTZControlType.EXTPTZ_FASTGOTO, (char)1, (char)2, (char)3, false));
+        Assert.False(client.PTZControl(0, PTZControlType.EXTPTZ_LEFTTOP, (char)1, (char)2, (char)3, false));
+        Assert.False(client.PTZControl(0, PTZControlType.EXTPTZ_FASTGOTO, (char)4, (char)4, false));
+        client.Logout();
+    }
+
+    [Fact]
     public void CleanupDropsEveryLogin()
     {
         Client client = LoggedIn();
