@@ -632,9 +632,9 @@ namespace NetSDKCS
 
             NET_TIME nStartTime = ToNetTime(tmStart);
             NET_TIME nEndTime = ToNetTime(tmEnd);
-            // A single NET_RECORDFILE_INFO is passed by ref, so at most one record can be received
+            // A single NET_RECORDFILE_INFO is passed by ref, so at most one record is asked for
             // here whatever maxlen says.
-            Result = CLIENT_QueryRecordFile(this.pClientInfo.ID, nChannelId, nRecordFileType, ref nStartTime, ref nEndTime, pchCardid, ref nriFileinfo, maxlen, ref filecount, waittime, bTime);
+            Result = CLIENT_QueryRecordFile(this.pClientInfo.ID, nChannelId, nRecordFileType, ref nStartTime, ref nEndTime, pchCardid, ref nriFileinfo, Math.Min(maxlen, 1), ref filecount, waittime, bTime);
             this.ThrowLastError();
             return Result;
         }

@@ -183,21 +183,22 @@ BOOL CLIENT_StopRealPlay(int handle)
     return drop(&live_views, handle);
 }
 
-/* Writes the one file that holds the start: Client hands room for one, whatever maxlen says. */
+/* Writes the one-hour files that the span touches, from the start's on, at most maxlen of them. */
 BOOL CLIENT_QueryRecordFile(int login, int channel, int type, NET_TIME *start, NET_TIME *end,
                             const char *card, NET_RECORDFILE_INFO *file, int maxlen, int *count,
                             int wait, BOOL by_time)
 {
     *count = 0;
     if (!check_span(login, channel, start, end)) return 0;
-    time_t hour = seconds(start) / 3600 * 3600;
-    memset(file, 0, sizeof *file);
-    file->channel = channel;
-    file->start = net_time(hour);
-    file->end = net_time(hour + 3600);
-    snprintf(file->file_name, sizeof file->file_name, "ch%d_%04d%02d%02d_%02d.rec", channel,
-             file->start.year, file->start.month, file->start.day, file->start.hour);
-    *count = 1;
+    for (time_t hour = seconds(start) / 3600 * 3600; hour < seconds(end) && *count < maxlen;
+         hour += 3600, file++, ++*count) {
+        memset(file, 0, sizeof *file);
+        file->channel = channel;
+        file->start = net_time(hour);
+        file->end = net_time(hour + 3600);
+        snprintf(file->file_name, sizeof file->file_name, "ch%d_%04d%02d%02d_%02d.rec", channel,
+                 file->start.year, file->start.month, file->start.day, file->start.hour);
+    }
     return 1;
 }
 

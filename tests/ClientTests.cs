@@ -80,6 +80,11 @@ public class ClientTests
         Assert.Equal(2, record.nChannel);
         Assert.True(At(record.stuStartTime) <= start && start < At(record.stuEndTime));
 
+        // The recorder holds three files here, but there is room for one record only.
+        Assert.True(client.QueryRecordFile(2, 0, start, start.AddHours(2), null, out record, 3, out count, 3000, false));
+        Assert.Equal(1, count);
+        Assert.True(At(record.stuStartTime) <= start && start < At(record.stuEndTime));
+
         Assert.False(client.QueryRecordFile(2, 0, start, start, null, out record, 1, out count, 3000, false));
         Assert.Equal(0, count);
         client.Logout();
