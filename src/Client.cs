@@ -10,7 +10,7 @@ namespace NetSDKCS
     public class Client
     {
         /// <summary>
-        /// Static, so it is shared by every Client. CLIENT_Init runs once per process, and later
+        /// Static, so it is shared by every Client. CLIENT_Init runs once until Cleanup, and later
         /// instances skip it.
         /// </summary>
         static bool initialized = false;
@@ -545,6 +545,8 @@ namespace NetSDKCS
         public void Cleanup()
         {
             CLIENT_Cleanup();
+            initialized = false;
+            pLogined = false;
             this.ThrowLastError();
         }
 
