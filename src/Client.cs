@@ -235,8 +235,7 @@ namespace NetSDKCS
         /// </summary>
         static string GetLastErrorName(uint errorCode)
         {
-            uint nError = errorCode;
-            switch (nError)
+            switch (errorCode)
             {
                 case 0x80000001: return "Windows system error";
 
