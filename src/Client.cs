@@ -488,15 +488,15 @@ namespace NetSDKCS
                 // The port is cast to ushort, so values outside 0 to 65535 wrap. For example,
                 // 65536 becomes 0. The SDK's out error value is not read; failure is taken from
                 // ThrowLastError and from the returned ID.
-                int l = CLIENT_Login(pClientInfo.DeviceIP, (ushort)pClientInfo.DevicePort, pClientInfo.Name, pClientInfo.Password, out lpDeviceInfo, out error);
+                int lLoginID = CLIENT_Login(pClientInfo.DeviceIP, (ushort)pClientInfo.DevicePort, pClientInfo.Name, pClientInfo.Password, out lpDeviceInfo, out error);
                 // ThrowLastError runs before the ID is checked, so a login failure that sets an
                 // error code throws. In that case the else branch that resets device fields is not
                 // reached.
                 this.ThrowLastError();
-                if (l != 0)
+                if (lLoginID != 0)
                 {
                     pLogined = true;
-                    pClientInfo.ID = l;
+                    pClientInfo.ID = lLoginID;
                     pClientInfo.DeviceAlarmInPortCount = lpDeviceInfo.byAlarmInPortNum;
                     pClientInfo.DeviceAlarmOutPortCount = lpDeviceInfo.byAlarmOutPortNum;
                     pClientInfo.DeviceChannelCount = lpDeviceInfo.byChanNum;
